@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BossBattleStart : MonoBehaviour
+{
+    public TurnBasedMatch match;
+
+    private void Start()
+    {
+        // Starts the boss match as soon as the arena scene loads.
+        Object.FindObjectOfType<PlayerController>().StartMatch(match);
+    }
+}

@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class GridPosition
+{
+    public Vector2Int position;
+    public DungeonRoom roomPrefab;
+
+    /// <summary>
+    /// Places a fresh instance of roomPrefab at the grid cell scaled by roomScale, e.g. cell (2,3)
+    /// with scale (10,10) lands at (20,0,30). After this call roomPrefab refers to the scene
+    /// instance, not the asset.
+    /// </summary>
+    public void CreatePrefab(Transform trs, Vector2 roomScale, bool isBossRoom)
+    {
+        Vector3 pos = new Vector3(position.x * roomScale.x, 0, position.y * roomScale.y);
+
+        var instantiated = GameObject.Instantiate(roomPrefab, trs);
+        instantiated.gameObject.SetActive(true);
+        instantiated.transform.position = pos;
+        roomPrefab = instantiated;
+        roomPrefab.isBossRoom = isBossRoom;
+    }
+
+    private struct NeighborContext
+    {
+        public List<GridPosition> positions;
+        public DungeonRoom[] prefabs;
+        public bool sealRooms;
+        public List<GridPosition> added;
+    }
+
+    /// <summary>
+    /// Linear search over every placed position, so each lookup costs O(n) in the number of rooms.
+    /// </summary>
+    private static bool TryGetGridAtPosition(Vector2Int position, out GridPosition grid, ref NeighborContext i)
+    {
+        grid = i.positions.Find(x => x.position == position);
+        return grid != null;
+    }
+
+    private struct NewConnectionsContext
+    {
+        public Vector2Int position;
+        public Direction[] directions;
+    }
+
+    /// <summary>
+    /// Slot 0 collects directions whose neighbour has no door facing this cell, which must stay
+    /// closed. Slot 1 collects directions whose neighbour does face this cell, which must be
+    /// opened.
+    /// </summary>
+    private static Direction[] GrabAvailableDirections(Vector2Int position, ref NeighborContext i)
+    {
+        NewConnectionsContext con;
+        con.position = position;
+        con.directions = new Direction[2];
+
+        Direct(Direction.Up, ref i, ref con);
+        Direct(Direction.Down, ref i, ref con);
+        Direct(Direction.Left, ref i, ref con);
+        Direct(Direction.Right, ref i, ref con);
+
+        return con.directions;
+    }
+
+    private static void Direct(Direction direction, ref NeighborContext i, ref NewConnectionsContext con)
+    {
+        // Cells with no room yet add nothing, so either slot may stay Direction.None.
+        if (TryGetGridAtPosition(con.position + direction.AsVector(), out var grid, ref i))
+        {
+            // XOR toggles the bit. Each direction is checked once per call, so it only ever sets
+            // the bit.
+            if (!grid.roomPrefab.connections.HasFlag(direction.Inverse()))
+                con.directions[0] ^= direction;
+            else
+                con.directions[1] ^= direction;
+        }
+    }
+
+    /// <summary>
+    /// Returns null when the cell is already taken, so a room is never placed twice on one cell.
+    /// </summary>
+    private static GridPosition AddNeighbor(Vector2Int position, ref NeighborContext i)
+    {
+        if (TryGetGridAtPosition(position, out var g, ref i))
+            return null;
+
+        Direction[] directions = GrabAvailableDirections(position, ref i);
+        List<GridPosition> avaliblePositions = new List<GridPosition>();
+
+        // 0 = Direction align
+        // 1 = Dead ends
+
+        foreach (var prefab in i.prefabs)
+        {
+            // Rejects any prefab that would open a door into a neighbour's wall.
+            if (directions[0] != Direction.None && prefab.connections.HasFlag(directions[0]))
+                continue;
+            // With sealRooms set, the prefab's door count must equal the number of doors it has to
+            // open, so no door is left leading into an empty cell.
+            if (i.sealRooms)
+                if (prefab.connections.Count() != directions[1].Count())
+                    continue;
+            // The prefab must open every door that a neighbour already points at this cell.
+            if (!prefab.connections.HasFlag(directions[1]))
+                continue;
+
+            avaliblePositions.Add(new GridPosition()
+            {
+                roomPrefab = prefab,
+                position = position
+            });
+        }
+
+        // Random.Range with int arguments excludes the upper bound. If no prefab fits, the count
+        // is 0 and indexing the empty list throws.
+        int next = Random.Range(0, avaliblePositions.Count);
+        return avaliblePositions[next];
+    }
+
+    private static void AddIfNotNull(GridPosition value, ref NeighborContext i)
+    {
+        if (value != null)
+            i.added.Add(value);
+    }
+
+    /// <param name="positions">The list of positions to 
+    ///                         compare against when finding how many possible neighbors.</param>
+    /// <returns>What current neighbors were added (new)</returns>
+    public List<GridPosition> AddNeighbors(List<GridPosition> positions, DungeonRoom[] prefabs, bool sealRooms)
+    {
+        NeighborContext i;
+        i.positions = positions;
+        i.prefabs = prefabs;
+        i.sealRooms = sealRooms;
+        i.added = new List<GridPosition>();
+
+        // Only cells reachable through this room's own doors are considered. Right, Up, Left, Down
+        // is the order the new positions appear in the result.
+        if (roomPrefab.connections.HasFlag(Direction.Right))
+            AddIfNotNull(AddNeighbor(position + Vector2Int.right, ref i), ref i);
+        if (roomPrefab.connections.HasFlag(Direction.Up))
+            AddIfNotNull(AddNeighbor(position + Vector2Int.up, ref i), ref i);
+        if (roomPrefab.connections.HasFlag(Direction.Left))
+            AddIfNotNull(AddNeighbor(position + Vector2Int.left, ref i), ref i);
+        if (roomPrefab.connections.HasFlag(Direction.Down))
+            AddIfNotNull(AddNeighbor(position + Vector2Int.down, ref i), ref i);
+
+        return i.added;
+    }
+
+    /// <summary>
+    /// Shallow copy: the clone shares the same roomPrefab reference.
+    /// </summary>
+    public GridPosition Clone() =>
+        new GridPosition()
+        {
+            roomPrefab = roomPrefab,
+            position = position,
+        };
+}

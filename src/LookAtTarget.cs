@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns this object's forward axis toward Target every frame.
+/// </summary>
+public class LookAtTarget : MonoBehaviour
+{
+    public Transform Target;
+
+    private void Update()
+    {
+        base.transform.LookAt(Target);
+    }
+}
