@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine: a part of a GameObject.
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+
+        internal override bool IsDestroyed => gameObject.destroyed;
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        public bool CompareTag(string tag) => gameObject.tag == tag;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: a coroutine's wait in game time.
+namespace UnityEngine
+{
+    public sealed class WaitForSeconds
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
+    }
+}
