@@ -58,9 +58,9 @@ public class TurnBasedMatch : MonoBehaviour
         instance.Revive();
         SetRandPos(isSummon ? summonLocations : enemyLocations, activeEnemies, instance);
 
-        AddTag(instance, matchUI.enemyGroup.transform);
         // Strips Unity's "(Clone)" suffix so the name shown matches the prefab.
         instance.name = instance.name.Replace("(Clone)", "");
+        AddTag(instance, matchUI.enemyGroup.transform);
     }
 
     /// <summary>
