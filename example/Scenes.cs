@@ -18,7 +18,7 @@ public static class Scenes
         SceneManager.buildSettings[1] = DungeonScene;
         SceneManager.buildSettings[2] = () => ArenaScene(Prefab(Character("Lich", null, 150, Attack("Death Bolt", 14, false),
             Move<SummonMove>("Raise Dead", x => x.summonPrefab = Prefab(Character("Skeleton", null, 25, Attack("Bone Strike", 6, false)))))));
-        SceneManager.buildSettings[3] = () => ArenaScene(Prefab(Character("Demon", null, 180, Attack("Hellfire", 8, true), Attack("Rend", 16, false))));
+        SceneManager.buildSettings[3] = () => ArenaScene(Prefab(Character("Demon", null, 300, Attack("Hellfire", 14, true), Attack("Rend", 30, false))));
         SceneManager.buildSettings[4] = () => ArenaScene(Prefab(Character("Wyrm", null, 200, Attack("Tail Sweep", 10, true), Attack("Bite", 18, false))));
     }
 
