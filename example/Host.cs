@@ -17,6 +17,7 @@ public class Host
         if (seed != null)
             Random.InitState(seed.Value);
         Scenes.Register();
+        Time.deltaTime = 0.02f;
         Application.quitting += () => HasQuit = true;
         SceneManager.LoadScene(0);
         Engine.Frame();

@@ -73,6 +73,7 @@ public class ExploringTests
         Assert.All(match.activeEnemies, x => Assert.Contains(x.name, new[] { "Ghoul", "Cultist" }));
         Assert.All(match.activeEnemies, x => Assert.Contains(match.enemyLocations, y => y.position == x.transform.position));
         Assert.Equal(4 + match.activeEnemies.Count, Engine.Live<HealthTag>().Count());
+        Assert.DoesNotContain(Engine.Live<TMP_Text>(), x => x.text.Contains("(Clone)"));
         Assert.Equal(new[] { "Slash", "Whirlwind" }, Play.Find<TMP_Dropdown>("TemplarMoves").options);
         Assert.Equal("Select Target", Play.Find<TMP_Text>("TemplarTarget").text);
     }

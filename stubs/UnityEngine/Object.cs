@@ -38,7 +38,5 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-
-        public override string ToString() => name;
     }
 }

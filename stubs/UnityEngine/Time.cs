@@ -7,6 +7,6 @@ namespace UnityEngine
         internal static double now;
 
         public static float time => (float)now;
-        public static float deltaTime { get; set; } = 0.02f;
+        public static float deltaTime { get; set; }
     }
 }

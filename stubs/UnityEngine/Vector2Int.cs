@@ -23,6 +23,5 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector2Int v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x}, {y})";
     }
 }
