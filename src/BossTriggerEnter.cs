@@ -10,7 +10,7 @@ public class BossTriggerEnter : MonoBehaviour
     private void Start()
     {
         // The integer overload of Random.Range excludes the upper bound.
-        BossRand = Random.Range(1, 3);
+        BossRand = Random.Range(1, 4);
         Debug.Log(BossRand);
     }
 

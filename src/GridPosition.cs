@@ -80,7 +80,8 @@ public class GridPosition
     }
 
     /// <summary>
-    /// Returns null when the cell is already taken, so a room is never placed twice on one cell.
+    /// Returns null when the cell is already taken, so a room is never placed twice on one cell, or
+    /// when no prefab fits it.
     /// </summary>
     private static GridPosition AddNeighbor(Vector2Int position, ref NeighborContext i)
     {
@@ -96,7 +97,7 @@ public class GridPosition
         foreach (var prefab in i.prefabs)
         {
             // Rejects any prefab that would open a door into a neighbour's wall.
-            if (directions[0] != Direction.None && prefab.connections.HasFlag(directions[0]))
+            if (directions[0] != Direction.None && (prefab.connections & directions[0]) != Direction.None)
                 continue;
             // With sealRooms set, the prefab's door count must equal the number of doors it has to
             // open, so no door is left leading into an empty cell.
@@ -114,8 +115,10 @@ public class GridPosition
             });
         }
 
-        // Random.Range with int arguments excludes the upper bound. If no prefab fits, the count
-        // is 0 and indexing the empty list throws.
+        // Random.Range with int arguments excludes the upper bound. If no prefab fits, the cell
+        // stays empty.
+        if (avaliblePositions.Count == 0)
+            return null;
         int next = Random.Range(0, avaliblePositions.Count);
         return avaliblePositions[next];
     }

@@ -141,8 +141,7 @@ public class PlayerController : MonoBehaviour
         if (match == null || !match.MatchHasBegun)
             return;
 
-        // Left click selects a living party member. The ring code below reads selection even when
-        // nothing is selected yet, and the rings are matched by GameObject name.
+        // Left click selects a living party member. The rings are matched by GameObject name.
         if (Input.GetMouseButtonDown(0))
         {
             TurnBasedCharacter character = GetSelection();
@@ -152,28 +151,28 @@ public class PlayerController : MonoBehaviour
                 selection = character;
                 Debug.Log("Selected " + selection.gameObject.name);
             }
-            if(selection.gameObject.name == "Templar")
+            if(selection != null && selection.gameObject.name == "Templar")
             {
                 TemplarRing.SetActive(true);
                 InquisitorRing.SetActive(false);
                 ClericRing.SetActive(false);
                 PaladinRing.SetActive(false);
             }
-            if (selection.gameObject.name == "Inquisitor")
+            if (selection != null && selection.gameObject.name == "Inquisitor")
             {
                 TemplarRing.SetActive(false);
                 InquisitorRing.SetActive(true);
                 ClericRing.SetActive(false);
                 PaladinRing.SetActive(false);
             }
-            if (selection.gameObject.name == "Cleric")
+            if (selection != null && selection.gameObject.name == "Cleric")
             {
                 TemplarRing.SetActive(false);
                 InquisitorRing.SetActive(false);
                 ClericRing.SetActive(true);
                 PaladinRing.SetActive(false);
             }
-            if (selection.gameObject.name == "Paladin")
+            if (selection != null && selection.gameObject.name == "Paladin")
             {
                 TemplarRing.SetActive(false);
                 InquisitorRing.SetActive(false);

@@ -70,7 +70,8 @@ public class TurnBasedCharacter : MonoBehaviour
         }
 
         currentHealth += healingDealt;
-        currentHealth -= damageDealt;
+        // A defence can take the total below zero, but damage never heals.
+        currentHealth -= Math.Max(0, damageDealt);
 
         currentHealth = Math.Clamp(currentHealth, 0, maxHealth);
 
@@ -85,7 +86,8 @@ public class TurnBasedCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears any queued damage and healing so that nothing from before the revive carries over.
+    /// Clears any queued damage and healing so that nothing from before the revive carries over,
+    /// and shows the object again if OnDeath hid it.
     /// </summary>
     public void Revive(int? overrideHealth = null)
     {
@@ -95,6 +97,7 @@ public class TurnBasedCharacter : MonoBehaviour
             currentHealth = overrideHealth.Value;
         else
             currentHealth = defaultHealth;
+        gameObject.SetActive(true);
 
         onRevive?.Invoke(this);
     }

@@ -173,17 +173,22 @@ public class TurnBasedMatch : MonoBehaviour
         // Both screens can show at once if both teams are dead; either way the turn does not run.
         if (anyDead) yield break;
 
-        // Make all player moves first
+        // Every living player's move is checked before any is made.
         for (int i = 0; i < activePlayers.Count; i ++)
             if (!activePlayers[i].isDead)
-                if (!activePlayers[i].PerformMove(this))
+                if (activePlayers[i].MoveToPerform == null || !activePlayers[i].MoveToPerform.IsValidMove(this, activePlayers[i], activePlayers[i].target))
                 {
-                    // Stops the whole turn at the first invalid player move; players listed
-                    // earlier have already performed theirs.
+                    // Stops the whole turn at the first invalid player move, so no player's move
+                    // is queued.
                     ShowInvalid();
                     yield break;
                 } 
         
+        // Make all player moves first
+        for (int i = 0; i < activePlayers.Count; i ++)
+            if (!activePlayers[i].isDead)
+                activePlayers[i].PerformMove(this);
+
         // Make all enemy moves.
         List<TurnBasedCharacter> allCharacters = new List<TurnBasedCharacter>();
         // Enemy targets are drawn from both teams, so an enemy may target an ally or itself if its
@@ -194,6 +199,9 @@ public class TurnBasedMatch : MonoBehaviour
         {
             List<TurnBasedCharacter> possibleTargets = new List<TurnBasedCharacter>(allCharacters);
             TurnBasedCharacter enemy = activeEnemies[i];
+            // Dead enemies make no move, as dead players make none.
+            if (enemy.isDead)
+                continue;
             enemy.MoveIndex = UnityEngine.Random.Range(0, enemy.moveset.Count);
             TurnBasedMove move = enemy.MoveToPerform;
             int index = UnityEngine.Random.Range(0, possibleTargets.Count);
@@ -229,7 +237,11 @@ public class TurnBasedMatch : MonoBehaviour
 
         foreach (TurnBasedCharacter player in activePlayers)
         {
+            // Only those alive at the start of the turn made a move, so only their animations play.
+            bool wasDead = player.isDead;
             player.FinalizeTurn();
+            if (wasDead)
+                continue;
             // A move whose BackupMoveName is non-null plays its animation at the opposing team's
             // center instead of at the target.
             Vector3 pos = (player.MoveToPerform.BackupMoveName() == null) ? player.target.transform.position : enemyCenter;
@@ -242,7 +254,10 @@ public class TurnBasedMatch : MonoBehaviour
         // Wait to do enemy moves, show all animations.
         foreach (TurnBasedCharacter enemy in activeEnemies)
         {
+            bool wasDead = enemy.isDead;
             enemy.FinalizeTurn();
+            if (wasDead)
+                continue;
             Vector3 pos = (enemy.MoveToPerform.BackupMoveName() == null) ? enemy.target.transform.position : playerCenter;
             enemy.MoveToPerform.PlayAnimation(pos, Quaternion.identity);
             yield return new WaitForSeconds(MoveTime);

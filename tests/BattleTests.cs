@@ -15,7 +15,12 @@ public class BattleTests
     [Fact]
     public void DropdownsSetMovesClicksSelectAndTargetAndTheTargetTextsFollow()
     {
-        Host host = Encounter("choose Templar 1", "choose Cleric 1");
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Host host = Encounter("left Cultist", "choose Templar 1", "choose Cleric 1");
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception", output.ToString());
         Assert.Equal(1, Member("Templar").MoveIndex);
         Assert.Equal("All Targets", Target("Templar"));
         Assert.Equal("Team", Target("Cleric"));
@@ -36,7 +41,7 @@ public class BattleTests
     [Fact]
     public void ATurnRunsTheMovesThenTheAnimationsMoveTimeApartThenTheTags()
     {
-        Host host = Encounter("click End Turn");
+        Host host = Encounter("choose Templar 1", "click End Turn");
         TMP_Text invalid = Play.Find<TMP_Text>("InvalidText");
         Assert.True(invalid.enabled);
         Assert.All(Engine.Live<TurnBasedCharacter>(), x => Assert.Equal(x.maxHealth, x.CurrentHealth));
@@ -79,14 +84,18 @@ public class BattleTests
         Assert.Equal(130 - 14, lich.CurrentHealth);
         Assert.Empty(lich.activeEffects);
 
-        // Bulwark takes 3 from what each ally takes, Prayer heals each 8 and Rally adds 2 to their attacks.
+        // Bulwark takes 3 from what each ally takes and heals none, Prayer heals each 8 and Rally adds 2 to
+        // their attacks.
         cleric.CurrentHealth = 30;
+        inquisitor.CurrentHealth = 30;
         Assert.True(Move(paladin, "Bulwark").PerformMove(match, paladin, null));
         Assert.True(Move(cleric, "Prayer").PerformMove(match, cleric, null));
         Assert.True(Move(paladin, "Rally").PerformMove(match, paladin, null));
         cleric.ApplyDamage(10);
         cleric.FinalizeTurn();
         Assert.Equal(30 + 8 - 7, cleric.CurrentHealth);
+        inquisitor.FinalizeTurn();
+        Assert.Equal(30 + 8, inquisitor.CurrentHealth);
         Assert.All(match.activePlayers, x => Assert.Contains(x.activeEffects, y => y.ModifyDamageOutput(10) == 12));
 
         // Guard and Mend on one ally; health stays between 0 and its maximum, and the dead are hidden.
@@ -113,14 +122,19 @@ public class BattleTests
     [Fact]
     public void WinningAnEncounterReturnsToExploringAndTheNextEncounterIsFresh()
     {
-        Host host = Encounter("choose Templar 1", "choose Inquisitor 2", "choose Cleric 1", "choose Paladin 1");
+        Host host = Encounter("choose Templar 1", "choose Inquisitor 2", "choose Paladin 1");
         BattleTimer timer = Object.FindObjectOfType<BattleTimer>();
         MatchUI ui = Object.FindObjectOfType<MatchUI>();
         List<TurnBasedCharacter> first = timer.match.activeEnemies.ToList();
         first.ForEach(x => x.CurrentHealth = 1);
+        // The dead make no move and play no animation, and the Cleric comes back for the next encounter.
+        TurnBasedCharacter cleric = Member("Cleric");
+        cleric.CurrentHealth = 0;
+        first[0].CurrentHealth = 0;
 
         Play.Run(host, "click End Turn", "wait 8");
         Assert.True(timer.Player1.activeSelf);
+        Assert.Null(first[0].target);
         Assert.False(timer.BC.activeSelf || timer.MatchCanvas.activeSelf || timer.BattleStarted);
         Assert.InRange(timer.TimerDuration, 7f, 29f);
         Assert.All(first, x => Assert.True(x == null));
@@ -130,6 +144,7 @@ public class BattleTests
         Assert.True(timer.BattleStarted && timer.BC.activeSelf && timer.match.activeEnemies.Count > 1);
         Assert.All(timer.match.activeEnemies, x => Assert.Equal(x.maxHealth, x.CurrentHealth));
         Assert.Equal(4 + timer.match.activeEnemies.Count, Engine.Live<HealthTag>().Count());
+        Assert.True(cleric.gameObject.activeSelf);
     }
 
     [Fact]

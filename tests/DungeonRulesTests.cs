@@ -44,6 +44,12 @@ public class DungeonRulesTests
         for (int i = 0; i < 20; i++)
             Assert.False(Assert.Single(source.AddNeighbors(walled, prefabs, false)).roomPrefab.connections.HasFlag(Direction.Right));
 
+        // Walls on two sides are both respected, and a cell that no room fits stays empty.
+        List<GridPosition> twoWalls = new List<GridPosition> { source, Cell(2, 0, Direction.Up), Cell(1, 1, Direction.Up) };
+        for (int i = 0; i < 20; i++)
+            Assert.Equal(Direction.Left, Assert.Single(source.AddNeighbors(twoWalls, prefabs, false)).roomPrefab.connections);
+        Assert.Empty(source.AddNeighbors(twoWalls, new[] { Room(Direction.Left | Direction.Up) }, false));
+
         // Sealing opens only the doors that neighbours point at.
         for (int i = 0; i < 20; i++)
             Assert.Equal(Direction.Left, Assert.Single(source.AddNeighbors(new List<GridPosition> { source }, prefabs, true)).roomPrefab.connections);

@@ -81,12 +81,12 @@ public class ExploringTests
     [Fact]
     public void WalkingIntoTheBossRoomLoadsAnArenaWhereTheBossMatchBegins()
     {
-        Host host = Play.Start(7, "click Start", "click Close");
+        Host host = Play.Start(7, "click Start");
         Vector3 bossRoom = Engine.Live<DungeonRoom>().First(x => x.isBossRoom).transform.position;
         Play.Find<PlayerMovement>("Player").transform.position = bossRoom - new Vector3(0f, 0f, 6f);
 
         Play.Run(host, "hold Vertical 1", "wait 3", "hold Vertical 0");
-        Assert.Contains(SceneManager.loadedScene, new[] { 2, 3 });
+        Assert.Equal(4, SceneManager.loadedScene);
         TurnBasedMatch match = Object.FindObjectOfType<TurnBasedMatch>();
         Assert.True(match.IsBoss && match.MatchHasBegun);
         Assert.Single(match.activeEnemies);
