@@ -41,7 +41,7 @@ public class BattleTimer : MonoBehaviour
             Player1.SetActive(false);
             BC.SetActive(true);
             MatchCanvas.SetActive(true);
-            Object.FindObjectOfType<PlayerController>().StartMatch(match);
+            FindObjectOfType<PlayerController>().StartMatch(match);
             BattleStarted = true;
         }
     }

@@ -7,6 +7,6 @@ public class BossBattleStart : MonoBehaviour
     private void Start()
     {
         // Starts the boss match as soon as the arena scene loads.
-        Object.FindObjectOfType<PlayerController>().StartMatch(match);
+        FindObjectOfType<PlayerController>().StartMatch(match);
     }
 }

@@ -17,7 +17,7 @@ public class DestroyObject : MonoBehaviour
     {
         if (Time.time > m_Time + m_DestroytTime)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class DirectionUtils
 {
-    public static readonly Rotation[] RotationEnums = new Rotation[4]
+    public static readonly Rotation[] RotationEnums = new Rotation[]
     {
         Rotation._0,
         Rotation._90,
@@ -16,24 +16,24 @@ public static class DirectionUtils
     /// </summary>
     public static int Count(this Direction dir)
     {
-        int num = 0;
+        int count = 0;
         if (dir.HasFlag(Direction.Up))
         {
-            num++;
+            count++;
         }
         if (dir.HasFlag(Direction.Right))
         {
-            num++;
+            count++;
         }
         if (dir.HasFlag(Direction.Down))
         {
-            num++;
+            count++;
         }
         if (dir.HasFlag(Direction.Left))
         {
-            num++;
+            count++;
         }
-        return num;
+        return count;
     }
 
     /// <summary>

@@ -25,9 +25,9 @@ public class DungeonGenerator : MonoBehaviour
 
     private void Initialize()
     {
-        foreach (Transform item in base.transform)
+        foreach (Transform item in transform)
         {
-            Object.Destroy(item.gameObject);
+            Destroy(item.gameObject);
         }
         // Only the variants get their connections rotated, so the starting room must stay
         // unrotated for its connections to match.
@@ -43,17 +43,17 @@ public class DungeonGenerator : MonoBehaviour
             for (int j = 0; j < 4; j++)
             {
                 // Templates are made as children, so the next Initialize destroys them too.
-                DungeonRoom dungeonRoom2 = Object.Instantiate(dungeonRoom, base.transform);
+                DungeonRoom dungeonRoom2 = Instantiate(dungeonRoom, transform);
                 dungeonRoom2.transform.localEulerAngles = new Vector3(0f, j * 90, 0f);
                 // Rotates the exits to match the 90-degree visual turn. Variant j of prefab i is
                 // stored at i*4+j.
                 dungeonRoom2.connections = dungeonRoom2.connections.Rotate((Rotation)(j * 90));
-                dungeonRoom2.gameObject.SetActive(value: false);
+                dungeonRoom2.gameObject.SetActive(false);
                 roomVariants[i * 4 + j] = dungeonRoom2;
             }
         }
         // Growth uses only rooms with at least two exits, so every added room can lead on.
-        openRooms = roomVariants.Where((DungeonRoom x) => x.connections.Count() > 1).ToArray();
+        openRooms = roomVariants.Where(x => x.connections.Count() > 1).ToArray();
         rooms = new List<GridPosition>
             {
                 new GridPosition
@@ -97,7 +97,7 @@ public class DungeonGenerator : MonoBehaviour
         foreach (GridPosition item in list)
         {
             processing.Push(item);
-            item.CreatePrefab(base.transform, roomScale, isBossRoom);
+            item.CreatePrefab(transform, roomScale, isBossRoom);
         }
         // Keeps the number of rooms added by the most recent call only.
         N = list.Count();

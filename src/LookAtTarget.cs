@@ -9,6 +9,6 @@ public class LookAtTarget : MonoBehaviour
 
     private void Update()
     {
-        base.transform.LookAt(Target);
+        transform.LookAt(Target);
     }
 }

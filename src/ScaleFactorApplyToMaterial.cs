@@ -9,7 +9,7 @@ public class ScaleFactorApplyToMaterial : MonoBehaviour
 
     private void Awake()
     {
-        ps = base.GetComponent<ParticleSystemRenderer>();
+        ps = GetComponent<ParticleSystemRenderer>();
         // Renderer.material gives this renderer its own material copy. The original noise scale is
         // cached here as the base for later scaling.
         value = ps.material.GetFloat("_NoiseScale");

@@ -14,12 +14,12 @@ public class VariousRotateObject : MonoBehaviour
 
     private void Update()
     {
-        if (!(Time.time < m_Time + m_delay))
+        if (Time.time >= m_Time + m_delay)
         {
             // The spin eases from zero toward RotateOffset, so the object speeds up. The offset is
             // applied per frame, not per second.
             RotateMulti = Vector3.Lerp(RotateMulti, RotateOffset, Time.deltaTime);
-            base.transform.rotation *= Quaternion.Euler(RotateMulti);
+            transform.rotation *= Quaternion.Euler(RotateMulti);
         }
     }
 }
