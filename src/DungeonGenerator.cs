@@ -25,9 +25,9 @@ public class DungeonGenerator : MonoBehaviour
 
     private void Initialize()
     {
-        foreach (Transform item in transform)
+        foreach (Transform child in transform)
         {
-            Destroy(item.gameObject);
+            Destroy(child.gameObject);
         }
         // Only the variants get their connections rotated, so the starting room must stay
         // unrotated for its connections to match.
@@ -39,17 +39,17 @@ public class DungeonGenerator : MonoBehaviour
         roomVariants = new DungeonRoom[roomPrefabs.Length * 4];
         for (int i = 0; i < roomPrefabs.Length; i++)
         {
-            DungeonRoom dungeonRoom = roomPrefabs[i];
+            DungeonRoom prefab = roomPrefabs[i];
             for (int j = 0; j < 4; j++)
             {
                 // Templates are made as children, so the next Initialize destroys them too.
-                DungeonRoom dungeonRoom2 = Instantiate(dungeonRoom, transform);
-                dungeonRoom2.transform.localEulerAngles = new Vector3(0f, j * 90, 0f);
+                DungeonRoom variant = Instantiate(prefab, transform);
+                variant.transform.localEulerAngles = new Vector3(0f, j * 90, 0f);
                 // Rotates the exits to match the 90-degree visual turn. Variant j of prefab i is
                 // stored at i*4+j.
-                dungeonRoom2.connections = dungeonRoom2.connections.Rotate((Rotation)(j * 90));
-                dungeonRoom2.gameObject.SetActive(false);
-                roomVariants[i * 4 + j] = dungeonRoom2;
+                variant.connections = variant.connections.Rotate((Rotation)(j * 90));
+                variant.gameObject.SetActive(false);
+                roomVariants[i * 4 + j] = variant;
             }
         }
         // Growth uses only rooms with at least two exits, so every added room can lead on.
@@ -92,14 +92,14 @@ public class DungeonGenerator : MonoBehaviour
     
     private void AddRoom(GridPosition source, DungeonRoom[] roomTypes, bool forceSeal, bool isBossRoom = false)
     {
-        List<GridPosition> list = source.AddNeighbors(rooms, roomTypes, forceSeal);
-        rooms.AddRange(list);
-        foreach (GridPosition item in list)
+        List<GridPosition> added = source.AddNeighbors(rooms, roomTypes, forceSeal);
+        rooms.AddRange(added);
+        foreach (GridPosition item in added)
         {
             processing.Push(item);
             item.CreatePrefab(transform, roomScale, isBossRoom);
         }
         // Keeps the number of rooms added by the most recent call only.
-        N = list.Count();
+        N = added.Count;
     }
 }

@@ -78,42 +78,42 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Sets up the character and move list selection for the player
     /// </summary>
-    private void InitController(UIPair P)
+    private void InitController(UIPair pair)
     {
-        P.dropdown.ClearOptions();
+        pair.dropdown.ClearOptions();
         List<string> moveSet;
         moveSet = new List<string>();
 
-        foreach(var M in P.character.moveset)
-        { moveSet.Add(M.name); }
-        P.dropdown.AddOptions(moveSet);
+        foreach(var move in pair.character.moveset)
+        { moveSet.Add(move.name); }
+        pair.dropdown.AddOptions(moveSet);
 
         // The dropdown index matches moveset order because the options were filled from it.
-        P.dropdown.onValueChanged.AddListener(i =>
+        pair.dropdown.onValueChanged.AddListener(i =>
         {
-            P.character.MoveIndex = i;
-            ValidateTarget(P.character, P.targetText);
-            var move = P.character.moveset[i];
+            pair.character.MoveIndex = i;
+            ValidateTarget(pair.character, pair.targetText);
+            var move = pair.character.moveset[i];
             
         });
 
-        P.character.onDeath += x => {
-            P.dropdown.interactable = false;
+        pair.character.onDeath += x => {
+            pair.dropdown.interactable = false;
         };
 
-        P.character.onRevive += x => {
-            P.dropdown.interactable = true;
+        pair.character.onRevive += x => {
+            pair.dropdown.interactable = true;
         };
 
         // Resets health to defaultHealth and fires onRevive, which enables the dropdown.
-        P.character.Revive();
+        pair.character.Revive();
     }
 
-    private void ValidateTarget(TurnBasedCharacter controller, TMP_Text targetText)
+    private void ValidateTarget(TurnBasedCharacter character, TMP_Text targetText)
     {
  
 
-        targetText.text = GetTargetText(controller);
+        targetText.text = GetTargetText(character);
     }
 
     /// <summary>
@@ -191,23 +191,23 @@ public class PlayerController : MonoBehaviour
             {
                 Debug.Log("Selected " + character.gameObject.name);
                 selection.target = character;
-                TMP_Text targtText = managedPlayers.Find(x => x.character == selection).targetText;
+                TMP_Text targetText = managedPlayers.Find(x => x.character == selection).targetText;
                 var move = selection.moveset[selection.MoveIndex];
 
-                targtText.text = (character.gameObject.name);
+                targetText.text = (character.gameObject.name);
 
                 if (character.isDead)
-                    targtText.text = "target died!";
+                    targetText.text = "target died!";
 
-                ValidateTarget(selection, targtText);
+                ValidateTarget(selection, targetText);
             }
         }
 
         if (selection != null && selection.target != null && selection.target.isDead )
         {
-            TMP_Text targtText = managedPlayers.Find(x => x.character == selection).targetText;
+            TMP_Text targetText = managedPlayers.Find(x => x.character == selection).targetText;
 
-            targtText.text = "target died!";
+            targetText.text = "target died!";
         }
         // Runs every frame, so the texts end up matching GetTargetText no matter what was written
         // above.

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ScaleFactorApplyToMaterial : MonoBehaviour
 {
     private ParticleSystemRenderer ps;
-    private float value;
+    private float noiseScale;
     private float m_scaleFactor;
     private float m_changedFactor;
 
@@ -12,7 +12,7 @@ public class ScaleFactorApplyToMaterial : MonoBehaviour
         ps = GetComponent<ParticleSystemRenderer>();
         // Renderer.material gives this renderer its own material copy. The original noise scale is
         // cached here as the base for later scaling.
-        value = ps.material.GetFloat("_NoiseScale");
+        noiseScale = ps.material.GetFloat("_NoiseScale");
         // Starting at 1 means nothing is written until the scene factor moves below 1.
         m_scaleFactor = 1f;
     }
@@ -27,11 +27,11 @@ public class ScaleFactorApplyToMaterial : MonoBehaviour
             // With a base of 4, factor 0.8 gives 3.2; any factor up to 0.5 gives 1.0.
             if (m_scaleFactor <= 0.5f)
             {
-                ps.material.SetFloat("_NoiseScale", value * 0.25f);
+                ps.material.SetFloat("_NoiseScale", noiseScale * 0.25f);
             }
             else
             {
-                ps.material.SetFloat("_NoiseScale", value * m_scaleFactor);
+                ps.material.SetFloat("_NoiseScale", noiseScale * m_scaleFactor);
             }
         }
     }

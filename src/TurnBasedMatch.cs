@@ -205,17 +205,17 @@ public class TurnBasedMatch : MonoBehaviour
             enemy.MoveIndex = UnityEngine.Random.Range(0, enemy.moveset.Count);
             TurnBasedMove move = enemy.MoveToPerform;
             int index = UnityEngine.Random.Range(0, possibleTargets.Count);
-            TurnBasedCharacter randMove = possibleTargets[index];
+            TurnBasedCharacter randTarget = possibleTargets[index];
             possibleTargets.RemoveAt(index);
             // Removing each tried target means every candidate is checked at most once; if none is
             // valid, the last one drawn is used anyway.
-            while (possibleTargets.Count > 0 && !move.IsValidMove(this, enemy, randMove))
+            while (possibleTargets.Count > 0 && !move.IsValidMove(this, enemy, randTarget))
             {
                 index = UnityEngine.Random.Range(0, possibleTargets.Count);
-                randMove = possibleTargets[index];
+                randTarget = possibleTargets[index];
                 possibleTargets.RemoveAt(index);
             }
-            enemy.target = randMove;
+            enemy.target = randTarget;
 
             enemy.PerformMove(this);
         }
