@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(menuName = "Moves/Debuff Move")]
+[CreateAssetMenu(menuName = "Moves/Debuff Move")]
 public class DebuffMove : TurnBasedMove
 {
     public int debuffAmount;

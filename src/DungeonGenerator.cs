@@ -47,7 +47,7 @@ public class DungeonGenerator : MonoBehaviour
                 variant.transform.localEulerAngles = new Vector3(0f, j * 90, 0f);
                 // Rotates the exits to match the 90-degree visual turn. Variant j of prefab i is
                 // stored at i*4+j.
-                variant.connections = variant.connections.Rotate((Rotation)(j * 90));
+                variant.connections = variant.connections.Rotate(DirectionUtils.RotationEnums[j]);
                 variant.gameObject.SetActive(false);
                 roomVariants[i * 4 + j] = variant;
             }

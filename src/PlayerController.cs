@@ -93,8 +93,6 @@ public class PlayerController : MonoBehaviour
         {
             pair.character.MoveIndex = i;
             ValidateTarget(pair.character, pair.targetText);
-            var move = pair.character.moveset[i];
-            
         });
 
         pair.character.onDeath += x => {
@@ -192,7 +190,6 @@ public class PlayerController : MonoBehaviour
                 Debug.Log("Selected " + character.gameObject.name);
                 selection.target = character;
                 TMP_Text targetText = managedPlayers.Find(x => x.character == selection).targetText;
-                var move = selection.moveset[selection.MoveIndex];
 
                 targetText.text = (character.gameObject.name);
 
